@@ -155,7 +155,11 @@ public class GameController : MonoBehaviour
 	
 	void OnModalDismissed()
 	{
-		ResetLevel();	
+		// After a pack's last level is won, Level points past the pack: back to the level menu.
+		if(GameData.Instance.IsLastLevel(Page, Level - 1))
+			BackAction();
+		else
+			ResetLevel();	
 	}
 	
 	void BackAction()
