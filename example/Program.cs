@@ -119,8 +119,9 @@ Button(game.soundButton.gameObject, "MuteAction", play);
 
 foreach (string name in new[] { "ClearMenu", "FailMenu" }) {
 	GameObject modal = Prefab(name);
-	modal.AddComponent<GameOverController>().logo = Widget<UISprite>("Logo", modal, 0, 1024).transform;
-	modal.transform.Find("Logo").GetComponent<UISprite>().spriteName = name == "ClearMenu" ? "clear" : "fail";
+	UISprite logo = Widget<UISprite>("Logo", modal, 0, 1024);
+	logo.spriteName = name == "ClearMenu" ? "clear" : "fail";
+	modal.AddComponent<GameOverController>().logo = logo.transform;
 	Button(Label("Retry", modal, 0, -260, "Retry").gameObject, "RetryAction", modal);
 }
 

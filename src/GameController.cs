@@ -111,7 +111,7 @@ public class GameController : MonoBehaviour
 	{
 		board.paused = true;
 		// Level now points at the next level, so the retry from OnModalDismissed loads that level
-		// after a win; after a loss it reloads the same one.
+		// after a win, or the level menu past a pack's last level; after a loss it reloads the same one.
 		Level++;
 		PlayerPrefs.SetInt("current_level", Level);
 		
