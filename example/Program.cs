@@ -33,7 +33,7 @@ UILabel Label(string name, GameObject parent, float x, float y, string text = ""
 }
 
 // A button or checkbox sends its action to target on a click.
-GameObject Button(GameObject go, string action, GameObject target) {
+GameObject Clickable(GameObject go, string action, GameObject target) {
 	go.AddComponent<Collider>();
 	UIButtonMessage message = go.AddComponent<UIButtonMessage>();
 	message.target = target;
@@ -41,9 +41,14 @@ GameObject Button(GameObject go, string action, GameObject target) {
 	return go;
 }
 
-UICheckbox Checkbox(string name, GameObject parent, float x, float y) {
+void Button(string text, GameObject parent, float x, float y, string action, GameObject target) {
+	Clickable(Label(text, parent, x, y, text).gameObject, action, target);
+}
+
+UICheckbox Checkbox(string name, GameObject parent, float x, float y, string action) {
 	UICheckbox box = Widget<UICheckbox>(name, parent, x, y);
 	Label("Label", box.gameObject, 80, 0, name);
+	Clickable(box.gameObject, action, parent);
 	return box;
 }
 
@@ -54,15 +59,14 @@ GameObject main = Prefab("MainMenu");
 MainMenuController menu = main.AddComponent<MainMenuController>();
 menu.background = Material("bg_main");
 string[] actions = { "Start", "Help", "Share", "Quit" };
-for (int i = 0; i < 4; i++) Button(Label(actions[i], main, 0, 160 - i * 96, actions[i]).gameObject, actions[i] + "Action", main);
-menu.soundButton = Checkbox("Sound", main, -160, -320);
-Button(menu.soundButton.gameObject, "MuteAction", main);
+for (int i = 0; i < 4; i++) Button(actions[i], main, 0, 160 - i * 96, actions[i] + "Action", main);
+menu.soundButton = Checkbox("Sound", main, -160, -320, "MuteAction");
 
 GameObject help = Prefab("HelpMenu");
 HelpController helpController = help.AddComponent<HelpController>();
 helpController.backgroundCN = Material("bg_help_cn");
 helpController.backgroundEN = Material("bg_help_en");
-Button(Label("Back", help, -200, -440, "Back").gameObject, "BackAction", help);
+Button("Back", help, -200, -440, "BackAction", help);
 
 GameObject button = Prefab("LevelButton");
 LevelButton levelButton = button.AddComponent<LevelButton>();
@@ -70,7 +74,7 @@ levelButton.label = Label("Label", button, 0, 0);
 levelButton.sprite = Widget<UISprite>("Sprite", button, 0, 0);
 levelButton.lockedSprite = Widget<UISprite>("Locked", button, 0, 0);
 levelButton.lockedSprite.spriteName = "lock";
-Button(button, "SelectAction", null).AddComponent<UIForwardEvents>();
+Clickable(button, "SelectAction", null).AddComponent<UIForwardEvents>();
 
 GameObject levels = Prefab("LevelMenu");
 LevelsController levelsController = levels.AddComponent<LevelsController>();
@@ -94,12 +98,12 @@ for (int i = 0; i < 4; i++) {
 	pageController.page = i + 1;
 	pageController.levelNode = Node("LevelNode", page);
 	pageController.lockNode = Node("Lock", page);
-	Button(Label("Unlock", pageController.lockNode, 0, 0, "Unlock").gameObject, "UnlockAction", page);
+	Button("Unlock", pageController.lockNode, 0, 0, "UnlockAction", page);
 	levelsController.pages[i] = page;
 	UICheckbox dot = levelsController.pageCounts[i] = Widget<UICheckbox>("Dot" + (i + 1), dots, i * 64 - 96, 0);
 	dot.radioButtonRoot = dots.transform;
 }
-Button(Label("Back", levels, -200, -440, "Back").gameObject, "BackAction", levels);
+Button("Back", levels, -200, -440, "BackAction", levels);
 
 GameObject play = Prefab("PlayMenu");
 GameController game = play.AddComponent<GameController>();
@@ -112,17 +116,16 @@ game.levelUpMusic = new[] { Clip("levelup") };
 game.gameOverMusic = new[] { Clip("gameover1"), Clip("gameover2") };
 game.startMusic = Clip("start", 1);
 game.resetSound = Clip("reset");
-Button(Label("Reset", play, -200, -360, "Reset").gameObject, "ResetAction", play);
-Button(Label("Back", play, 200, -360, "Back").gameObject, "BackAction", play);
-game.soundButton = Checkbox("Sound", play, -64, -440);
-Button(game.soundButton.gameObject, "MuteAction", play);
+Button("Reset", play, -200, -360, "ResetAction", play);
+Button("Back", play, 200, -360, "BackAction", play);
+game.soundButton = Checkbox("Sound", play, -64, -440, "MuteAction");
 
 foreach (string name in new[] { "ClearMenu", "FailMenu" }) {
 	GameObject modal = Prefab(name);
 	UISprite logo = Widget<UISprite>("Logo", modal, 0, 1024);
 	logo.spriteName = name == "ClearMenu" ? "clear" : "fail";
 	modal.AddComponent<GameOverController>().logo = logo.transform;
-	Button(Label("Retry", modal, 0, -260, "Retry").gameObject, "RetryAction", modal);
+	Button("Retry", modal, 0, -260, "RetryAction", modal);
 }
 
 GameObject ui = new GameObject("UI");
