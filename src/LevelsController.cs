@@ -128,6 +128,10 @@ public class LevelsController : MonoBehaviour {
 		UpdatePages();
 		swipeControl.currentValue = PlayerPrefs.GetInt("current_page") - 1;
 		swipeControl.startValue = PlayerPrefs.GetInt("current_page") - 1;
+		if(swipeControl.currentValue < 0) {
+			swipeControl.currentValue = 0;
+			swipeControl.startValue = 0;
+		}
 		swipeControl.Setup();
 		UIController.Instance.PlayBeginMusic();
 		currentPage = -1;

@@ -10,10 +10,7 @@ public class SwipeControl : MonoBehaviour {
 	public float smoothValue;
 	float swipe;
 
-	public void Setup() {
-		currentValue = Math.Clamp(currentValue, 0, maxValue);
-		smoothValue = currentValue;
-	}
+	public void Setup() { smoothValue = currentValue; }
 
 	void OnPress(bool pressed) {
 		if (pressed) swipe = 0;
