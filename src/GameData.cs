@@ -176,7 +176,7 @@ public class GameData {
 	}
 	
 	/// <summary>
-	/// Pack and level are 1-based, as in GetLevelStep. Each digit character minus '0' (48) becomes
+	/// Pack and level are 1-based, as in GetLevelStep. Each digit character minus '0' becomes
 	/// a cell value 0..9.
 	/// </summary>
 	public int[,] GetLevelPuzzle(int pack, int level) {
@@ -187,7 +187,7 @@ public class GameData {
 		// string must hold at least 49 characters.
 		for(int i = 0; i < 7; i++) {
 			for(int j = 0; j < 7; j++) {
-				puzzle[6 - i, j] = puzzleData[i * 7 + (6 - j)] - 48;
+				puzzle[6 - i, j] = puzzleData[i * 7 + (6 - j)] - '0';
 			}
 		}
 		return puzzle;
