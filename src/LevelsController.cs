@@ -90,12 +90,12 @@ public class LevelsController : MonoBehaviour {
 	}
 	
 	Transform NewLevelButton(int level) {
-		Transform show = PoolManager.Pools["Main"].Spawn(levelButtonPrefab);
-		show.GetComponentInChildren<UILabel>().text = level.ToString();
-		show.GetComponent<UIForwardEvents>().target = swipeControl.gameObject;
-		show.GetComponent<UIButtonMessage>().target = gameObject;
+		Transform levelButton = PoolManager.Pools["Main"].Spawn(levelButtonPrefab);
+		levelButton.GetComponentInChildren<UILabel>().text = level.ToString();
+		levelButton.GetComponent<UIForwardEvents>().target = swipeControl.gameObject;
+		levelButton.GetComponent<UIButtonMessage>().target = gameObject;
 		
-		return show;
+		return levelButton;
 	}
 	
 	void BackAction() {
@@ -115,8 +115,7 @@ public class LevelsController : MonoBehaviour {
 	
 	void UpdatePages() {
 		foreach(GameObject page in pages) {
-			PageController page2 = page.GetComponent<PageController>();
-			page2.UpdateNodes();
+			page.GetComponent<PageController>().UpdateNodes();
 		}
 	}
 	
