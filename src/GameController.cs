@@ -115,9 +115,9 @@ public class GameController : MonoBehaviour
 		Level++;
 		PlayerPrefs.SetInt("current_level", Level);
 		
-		int tempLevel = PlayerPrefs.GetInt("level_progress_" + Page);
+		int finished = PlayerPrefs.GetInt("level_progress_" + Page);
 		// Progress only ever grows: replaying an earlier level never lowers the stored value.
-		if(Level - 1 > tempLevel)
+		if(Level - 1 > finished)
 			PlayerPrefs.SetInt("level_progress_" + Page, Level - 1);
 		
 		
